@@ -1,0 +1,15 @@
+/// <summary>
+/// Fixed table of RowCount (32) rows; every entry starts null until it is filled.
+/// </summary>
+public class ListData
+{
+    private static int instantionCount = 0;
+    public const int RowCount = 32;
+    public DataRow[] Rows;
+    public ListData()
+    {
+        instantionCount++;
+        System.Diagnostics.Debug.Assert(true);
+        Rows = new DataRow[RowCount];
+    }
+}

@@ -294,7 +294,7 @@ class CW_Panel: TableLayoutPanel
 	    // With no open port, the choice is stored locally so the actual-value label still follows
 	    // it.
 	    if (!mainProgram.sp.IsOpen)
-	       mainProgram.regReader.spurMode = index;
+	       mainProgram.regReader.spurModeText = RegReader.spurModeOptions[index];
 	    // spurModeOptions must line up index for index with spurModeList. SelectionChangeCommitted
 	    // fires only for user picks, not for SelectedIndex set in code.
 	    s = String.Format("SDN {0}", RegReader.spurModeOptions[index]);

@@ -264,16 +264,15 @@ public void DallQuery(){
     StringReader SR;
     string tempString = "";
     string inputLine;
-    // The caller's suppressTimer setting is saved here and set back after parsing, so the polling
-    // timer stays off while the port is busy with DALL.
+    // The caller's suppressTimer setting is saved here and set back at the end, read or not, so
+    // the polling timer stays off only while the port is busy with DALL.
     bool tempBool = mainProgram.suppressTimer;
     int errCount = 0;
 
     mainProgram.suppressTimer = true;
     mainProgram.sp.WritePort("DALL"); // read the registers
     tempString = mainProgram.sp.commInput(); // get the output
-    // A reply shorter than 250 characters counts as a failed read. On that path suppressTimer is
-    // left true and the saved value is not put back.
+    // A reply shorter than 250 characters counts as a failed read.
     if (tempString.Length < 250){
         mainProgram.reportError("Registers could not be read");
         firstUpdate = false;
@@ -299,8 +298,8 @@ public void DallQuery(){
         // The form is refreshed only after every line has updated the model and the panel
         // requests.
         mainProgram.mainForm.displayActuals ();
-        mainProgram.suppressTimer = tempBool;
     }
+    mainProgram.suppressTimer = tempBool;
 }    
     
 // *************************************************************
@@ -629,6 +628,7 @@ public void Query(string queryWord){
     // parsed.
     inputLine = SR.ReadLine();
     inputLine = SR.ReadLine();
+    if (inputLine == null) return;	// No reply: the port is closed.
 
     parseDallLine(inputLine);
     

@@ -28,6 +28,16 @@ public class DeviceTests
    }
 
    [Fact]
+   public void SilentPortLeavesDebugMode() {
+      using (StandIn standIn = new StandIn("sleep 30")) {
+	 Assert.False(mainProgram.sp.IsOpen);
+	 Assert.Equal("Registers could not be read", mainProgram.Status);
+	 mainProgram.mainForm.CW_panel.freqStepBox.Value = 0.5M;
+	 Assert.Equal("FSTEP 0.5 M", mainProgram.Status);
+      }
+   }
+
+   [Fact]
    public void ChangedValuesAreReadBack() {
       using (StandIn standIn = new StandIn()) {
 	 MainForm form = mainProgram.mainForm;

@@ -20,13 +20,16 @@ class StandIn: IDisposable
       mainProgram.start(new string[0]);
    }
 
-   public StandIn() {
+   /// <summary>
+   /// device is the program socat runs behind the port; by default the stand-in.
+   /// </summary>
+   public StandIn(string device = null) {
       string root = AppDomain.CurrentDomain.BaseDirectory;
       while (!File.Exists(Path.Combine(root, "stubs/synth_standin.py")))
 	 root = Path.GetDirectoryName(root.TrimEnd('/'));
       socat = Process.Start(new ProcessStartInfo("socat", String.Format(
-	 "PTY,link={0},raw,echo=0 EXEC:\"python3 {1}/stubs/synth_standin.py\"", Port, root)) {
-	    UseShellExecute = false });
+	 "PTY,link={0},raw,echo=0 EXEC:\"{1}\"", Port,
+	 device ?? "python3 " + root + "/stubs/synth_standin.py")) { UseShellExecute = false });
       for (int i = 0; i < 100 && !File.Exists(Port); i++) Thread.Sleep(50);
       mainProgram.Status = "";
       mainProgram.start(new string[] { Port });

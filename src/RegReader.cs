@@ -654,6 +654,7 @@ public void StatusQuery()
     inputLine = SR.ReadLine();
     status = inputLine;
     inputLine = SR.ReadLine();
+    if (inputLine != null) parseDallLine(inputLine);	// The lock line "S1 locked".
     mainProgram.Status = status; 
 }
 

@@ -6,8 +6,9 @@ stdin/stdout; socat joins it to a pseudo-terminal that the program opens as a se
     socat PTY,link=/dev/ttyUSB0,raw,echo=0 EXEC:"python3 stubs/synth_standin.py"
 Each command line is echoed as the reply's first line and every reply ends with the prompt -->.
 "KEYWORD value [unit]" sets a value, a bare keyword answers with its report line, DALL answers
-every report line, List the 32 list entries, STATUS a status line. Values are computed from the
-state the program set: the actual frequencies include the offset; the PLLs lock while powered.
+every report line, List the 32 list entries, STATUS a status line and the lock line S1. Values
+are computed from the state the program set: the actual frequencies include the offset; the PLLs
+lock while powered.
 """
 import sys
 import time
@@ -123,7 +124,7 @@ def answer(line):
         polls += 1
         return ["STATUS %s; up %d s; polls %d; output %s at %.6f MHz" % (
             "LOCKED" if locked() else "UNLOCKED", time.time() - started, polls,
-            "on" if state["OEN"] else "off", state["F"] + state["OFFSET"])]
+            "on" if state["OEN"] else "off", state["F"] + state["OFFSET"]), report("S1")]
     if key == "LI":
         i = int(args[0])
         if len(args) > 1:      # LI <entry> <freq> [unit] <level>

@@ -62,6 +62,9 @@ public class DeviceTests
       using (StandIn standIn = new StandIn()) {
 	 Assert.True(StandIn.waitFor(() => mainProgram.Status.StartsWith("STATUS LOCKED")));
 	 Assert.Equal(mainProgram.Status, mainProgram.mainForm.statusLine.Text);
+	 mainProgram.mainForm.powerPanel.powerBtn.Value = 0;
+	 Assert.True(StandIn.waitFor(() => mainProgram.Status.StartsWith("STATUS UNLOCKED")));
+	 Assert.Equal("Not Locked", mainProgram.mainForm.lockLine.Items[1].Text);
       }
    }
 

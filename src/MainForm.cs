@@ -56,7 +56,6 @@ class MainForm: Form
       conversationPanel = new ConversationPanel();
       conversationPanel.Visible = false;
       body.Controls.Add(conversationPanel, 1, 2);
-      body.SetRowSpan(conversationPanel, 2);
 
       statusLine = new Label();
       statusLine.Dock = DockStyle.Bottom;

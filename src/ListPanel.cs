@@ -64,15 +64,21 @@ class ListPanel: MyPanel
    }
 
    /// <summary>
-   /// Copies regReader's list into the boxes, sending nothing. A value outside a box's range
-   /// throws.
+   /// Copies regReader's list into the boxes, sending nothing. The first value outside a box's
+   /// range stops the rest, and the warning names its entry.
    /// </summary>
    public void initializeRegisters(){
       bool oldValue = mainProgram.suppressEvents;
       mainProgram.suppressEvents = true;
-      for (int i = 0; i < ListData.RowCount; i++) {
-	 freqBox[i].Value = regReader.listFreq[i];
-	 levelBox[i].Value = regReader.listRfLevel[i];
+      int i = 0;
+      try {
+	 for (i = 0; i < ListData.RowCount; i++) {
+	    freqBox[i].Value = regReader.listFreq[i];
+	    levelBox[i].Value = regReader.listRfLevel[i];
+	 }
+      }
+      catch {
+	 MessageBox.Show("Invalid Value for " + freqBox[i].Name, "Warning");
       }
       mainProgram.suppressEvents = oldValue;
    }

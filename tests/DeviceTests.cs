@@ -28,7 +28,7 @@ public class DeviceTests
    }
 
    [Fact]
-   public void SilentPortLeavesDebugMode() {
+   public void SilentPortStartsInDebugMode() {
       using (StandIn standIn = new StandIn("sleep 30")) {
 	 Assert.False(mainProgram.sp.IsOpen);
 	 Assert.Equal("Registers could not be read", mainProgram.Status);

@@ -66,7 +66,6 @@ class MainForm: Form
       ToolStripMenuItem fileMenu = new ToolStripMenuItem("File");
       fileMenu.DropDownItems.Add("Open...", null, openMenu_Click);
       fileMenu.DropDownItems.Add("Save...", null, saveMenu_Click);
-      fileMenu.DropDownItems.Add("Exit", null, delegate { Close(); });
       menu.Items.Add(fileMenu);
       menu.Items.Add("Console", null, consoleMenu_Click);
       MainMenuStrip = menu;

@@ -9,7 +9,7 @@ using System.Threading;
 /// </summary>
 class MySerialPort: SerialPort
 {
-   public int	replyTimeout = 1000;	// ms to wait for more of a reply.
+   const int	replyTimeout = 1000;	// ms to wait for more of a reply.
 
    public void WritePort(string command){
       if (IsOpen) WriteLine(command);

@@ -101,6 +101,7 @@ public class AllState
 	// false.
 	bool oldValue = mainProgram.suppressEvents;
 	mainProgram.suppressEvents = true;
+	try {
 
 	CW_Panel	cwPanel = mainProgram.mainForm.CW_panel;
 	SweepPanel	sweepPanel = mainProgram.mainForm.sweepPanel;
@@ -116,8 +117,6 @@ public class AllState
 	cwPanel.freqBox.Value = Frequency;
 	cwPanel.freqStepBox.Value = FrequencyStep;
 	cwPanel.offsetBox.Value = Offset;
-	if (SpurMode == 1)	// Old files set the combobox to options.
-	    SpurMode = 0;	//   Remap to new combobox elements.
 	cwPanel.spurModeBox.SelectedIndex = SpurMode;
 	cwPanel.AmModulationBox.Value = AmModulation;
 
@@ -149,8 +148,9 @@ public class AllState
 
 	mainProgram.mainForm.listPanel.unpackListData(listData, true);
 
-	// Restored only after every control is set, so none of the assignments above send a command.
-	mainProgram.suppressEvents = oldValue;
+	// Restored only after every control is set, so none of the assignments above send a command,
+	// and restored too when an assignment throws.
+	} finally { mainProgram.suppressEvents = oldValue; }
 	return;
     } // end of unpack method.
 }

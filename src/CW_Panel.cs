@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Windows.Forms;
 using System.Drawing;
 
@@ -236,7 +237,7 @@ class CW_Panel: TableLayoutPanel
       decimal number = cell.Value;
       // Default form is "<Name> <value> M"; the cases below override it where the device needs
       // another form.
-      string s = String.Format("{0} {1} M", cell.Name, number);
+      string s = String.Format(CultureInfo.InvariantCulture, "{0} {1} M", cell.Name, number);
       
       switch(cell.Name) {
 	 case "Freq":
@@ -249,17 +250,17 @@ class CW_Panel: TableLayoutPanel
 	 case "OFFSET":
 	    break;
 	 case "PHASE":
-             s = String.Format("PHASE {0}", number);
+             s = String.Format(CultureInfo.InvariantCulture, "PHASE {0}", number);
 	    break;
 	 case "AMD":
 	    // Rounds to the nearest 0.5 dB: 7.3 gives Round(14.6) = 15, then 7.5. Decimal.Round rounds
 	    // halves to even, so 7.25 gives 14, then 7.0.
 	    number = Decimal.Round(number+number)/2;
 	    AmModulationBox.Value = number;	 // Restore enhanced decimal.
-	    s = String.Format("AMD {0}", number);
+	    s = String.Format(CultureInfo.InvariantCulture, "AMD {0}", number);
 	    break;
 	 case "AMF":
-	    s = String.Format("AMF {0} kHz", AmFreqBox.Value);
+	    s = String.Format(CultureInfo.InvariantCulture, "AMF {0} kHz", AmFreqBox.Value);
 	    break;
 	 default:
 	    mainProgram.reportError(String.Format(

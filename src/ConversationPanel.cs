@@ -59,7 +59,7 @@ class ConversationPanel : FlowLayoutPanel
       }
       string rxString = mainProgram.sp.commInput();	// Spin on response 
       // Newest reply goes first, so the latest exchange is always at the top.
-      outputBox.Text = rxString+"\n"+outputBox.Text;
+      outputBox.Text = rxString+"\r\n"+outputBox.Text;	// A text box breaks lines at CR LF.
       inputBox.Text = "";
       inputBox.Focus();
       mainProgram.suppressTimer = saveValue;

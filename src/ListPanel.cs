@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Windows.Forms;
 
 
@@ -51,7 +52,7 @@ class ListPanel: MyPanel
       NumberBox cell = (NumberBox)sender;
       if (mainProgram.suppressEvents) return;
       int i = int.Parse(cell.Name.Substring(3)) - 1;
-      string s = String.Format("{0} {1} M {2}", cell.Name, freqBox[i].Value, levelBox[i].Value);
+      string s = String.Format(CultureInfo.InvariantCulture, "{0} {1} M {2}", cell.Name, freqBox[i].Value, levelBox[i].Value);
       mainProgram.sendCommand(s, cell.Name);
    }
 

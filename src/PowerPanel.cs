@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Windows.Forms;
 
 
@@ -33,7 +34,7 @@ class PowerPanel: MyPanel
    private void NumberBox_ValueChanged(object sender, System.EventArgs e)
    {
       if (mainProgram.suppressEvents) return;
-      mainProgram.sendCommand(String.Format("PWR {0}", RfLevelBox.Value), RfLevelBox.Name);
+      mainProgram.sendCommand(String.Format(CultureInfo.InvariantCulture, "PWR {0}", RfLevelBox.Value), RfLevelBox.Name);
    }
 
    private void button_CheckedChanged(object sender, System.EventArgs e)

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Windows.Forms;
 
 
@@ -28,7 +29,7 @@ class RefPanel: MyPanel
    private void NumberBox_ValueChanged(object sender, System.EventArgs e)
    {
       if (mainProgram.suppressEvents) return;
-      mainProgram.sendCommand(String.Format("REF {0} M", refFreqBox.Value), refFreqBox.Name);
+      mainProgram.sendCommand(String.Format(CultureInfo.InvariantCulture, "REF {0} M", refFreqBox.Value), refFreqBox.Name);
    }
 
    /// <summary>

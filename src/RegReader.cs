@@ -159,10 +159,10 @@ private decimal parseMegaherz(string input, string units){
     // looks the same as an error.
     decimal output = -1;
     
-    // Convert String Input into Decimal Value
-    if (!decimal.TryParse(input, out output)){
-        // A failed parse is retried with '.' swapped for ',', so a reading such as "2440.5" still
-        // parses when the current culture uses a comma as its decimal separator.
+    // Convert String Input into Decimal Value. The device writes a decimal point, so the
+    // invariant culture reads it whatever the current culture is.
+    if (!decimal.TryParse(input, NumberStyles.Number, CultureInfo.InvariantCulture, out output)){
+        // A failed parse is retried in the current culture with '.' swapped for ','.
         string input1 = input.Replace ('.', ',');               
     	if (!decimal.TryParse(input1, out output)){   
              mainProgram.reportError ("ParseMegaherz : Invalid Data");
@@ -199,7 +199,7 @@ private decimal parseMegaherz(string input, string units){
 private decimal parseDecimal(string input){
     decimal output;
     
-    if (decimal.TryParse(input, out output))return (output);
+    if (decimal.TryParse(input, NumberStyles.Number, CultureInfo.InvariantCulture, out output))return (output);
     
     string input1 = input.Replace ('.', ',');
     if (decimal.TryParse(input1, out output))return (output);

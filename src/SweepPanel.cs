@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Windows.Forms;
 
 
@@ -58,7 +59,7 @@ class SweepPanel: MyPanel
    {
       NumberBox cell = (NumberBox)sender;
       // Frequencies go in MHz ("START 2100 M"); rate and retrace are in ms with no unit.
-      string s = String.Format("{0} {1} M", cell.Name, cell.Value);
+      string s = String.Format(CultureInfo.InvariantCulture, "{0} {1} M", cell.Name, cell.Value);
 
       switch(cell.Name) {
 	 case "START":
@@ -67,7 +68,7 @@ class SweepPanel: MyPanel
 	    break;
 	 case "RATE":
 	 case "RTIME":
-	    s = String.Format("{0} {1}", cell.Name, cell.Value);
+	    s = String.Format(CultureInfo.InvariantCulture, "{0} {1}", cell.Name, cell.Value);
 	    break;
 	 default:
 	    mainProgram.reportError(String.Format(

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
@@ -32,6 +33,13 @@ public class DebugModeTests
       pick(cw.spurModeBox, 2);
       Assert.Equal("SDN LS1", mainProgram.Status);
       Assert.Equal("LS1", cw.spurModeActual.Text);
+
+      // The device reads a decimal point whatever the user's culture.
+      CultureInfo culture = CultureInfo.CurrentCulture;
+      CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+      try { cw.freqBox.Value = 2451.5M; }
+      finally { CultureInfo.CurrentCulture = culture; }
+      Assert.Equal("Freq 2451.5 M", mainProgram.Status);
    }
 
    [Fact]
@@ -104,6 +112,17 @@ public class DebugModeTests
       Assert.Equal("2.000 ms/pt", form.sweepPanel.sweepRateActual.Text);
       Assert.Equal("-3.00 dBm", form.powerPanel.RfLevelActual.Text);
       Assert.Equal("SWEEP", form.modePanel.modeActual.Text);
+
+      // The device writes a decimal point whatever the user's culture.
+      CultureInfo culture = CultureInfo.CurrentCulture;
+      CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+      try {
+	 reader.parseDallLine("F 2450.500000 MHz; Actual Frequency 2460.000000 MHz");
+	 reader.parseDallLine("PWR -3.50 dBm; dBm");
+      }
+      finally { CultureInfo.CurrentCulture = culture; }
+      Assert.Equal(2450.5M, form.CW_panel.freqBox.Requested);
+      Assert.Equal(-3.5M, form.powerPanel.RfLevelBox.Requested);
    }
 
    [Fact]

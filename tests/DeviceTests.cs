@@ -79,6 +79,7 @@ public class DeviceTests
 	 }
 	 Assert.StartsWith("Freq\r\nF 2440.000000 MHz", console.Controls[1].Text);
 	 Assert.Contains("OFFSET 0.000000 MHz", console.Controls[1].Text);
+	 Assert.DoesNotMatch("[^\r]\n", console.Controls[1].Text);	// A text box breaks lines at CR LF.
 	 Assert.Equal("", console.inputBox.Text);
       }
    }
@@ -93,6 +94,7 @@ public class DeviceTests
       form.powerPanel.RfEnable.Value = 1;
       DebugModeTests.pick(form.refPanel.refSourceBox, 1);
       DebugModeTests.pick(form.modePanel.modeBox, 2);
+      DebugModeTests.pick(form.CW_panel.spurModeBox, 1);
       form.listPanel.levelBox[4].Value = -7M;
       form.saveSettings(file);
 
@@ -106,6 +108,13 @@ public class DeviceTests
       Assert.Equal(1, form.refPanel.refSourceBox.SelectedIndex);
       Assert.Equal(2, form.modePanel.modeBox.SelectedIndex);
       Assert.Equal(-7M, form.listPanel.levelBox[4].Value);
+      Assert.Equal(1, form.CW_panel.spurModeBox.SelectedIndex);
+
+      // A file whose index is out of range is refused, and later changes are still sent.
+      File.WriteAllText(file, File.ReadAllText(file).Replace("<SpurMode>1<", "<SpurMode>9<"));
+      Assert.ThrowsAny<ArgumentException>(() => form.openSettings(file));
+      form.CW_panel.freqBox.Value = 2460M;
+      Assert.Equal("Freq 2460 M", mainProgram.Status);
       File.Delete(file);
    }
 }

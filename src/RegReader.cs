@@ -317,12 +317,12 @@ public void parseDallLine(string line){
     // so fields are picked out by position. Each case indexes its own fixed positions, and a short
     // line throws an IndexOutOfRange exception that DallQuery catches.
     line = line.Replace(";", "");
-    string[] testArray = line.Split(null as char[], StringSplitOptions.RemoveEmptyEntries);
+    string[] fields = line.Split(null as char[], StringSplitOptions.RemoveEmptyEntries);
     int tempInt;
     decimal tempdec;
     string tempString;
 
-    switch (testArray[0].ToUpper()){
+    switch (fields[0].ToUpper()){
 
         // This is the echo of the command itself and carries no data.
         case "DALL":
@@ -330,8 +330,8 @@ public void parseDallLine(string line){
 
         // Lock Indicator
         case "S1":
-            if (testArray.Length > 1)
-                mainProgram.mainForm.lockLine.Lock = mainProgram.regReader.locked = (testArray[1].ToUpper() == "LOCKED");
+            if (fields.Length > 1)
+                mainProgram.mainForm.lockLine.Lock = mainProgram.regReader.locked = (fields[1].ToUpper() == "LOCKED");
             break;
 
 		// Name of this Source
@@ -339,12 +339,12 @@ public void parseDallLine(string line){
             // When no name is given, the default name "Source" is used. Otherwise the remaining
             // fields are joined with single spaces, because the split broke the name apart at
             // spaces.
-            if (testArray.Length < 2) {
+            if (fields.Length < 2) {
             	tempString="Source";
             }
             else {
-        	    tempString = testArray[1];
-        	    for (int i=2; i<testArray.Length; i++) tempString+= " "+testArray[i];
+        	    tempString = fields[1];
+        	    for (int i=2; i<fields.Length; i++) tempString+= " "+fields[i];
             }
             mainProgram.mainForm.CW_panel.nameBox.Requested = tempString;
 			// NameChange is raised only when the name really changes. The event is invoked without
@@ -358,69 +358,69 @@ public void parseDallLine(string line){
         case "F":
             // The text shown uses fields 5 and 6, while the requested value is parsed from fields
             // 1 and 2. The line therefore needs at least seven fields.
-            freqText = testArray[5]+" "+testArray[6];
+            freqText = fields[5]+" "+fields[6];
             mainProgram.mainForm.CW_panel.freqBox.Requested = 
-                parseMegaherz(testArray[1], testArray[2]);
+                parseMegaherz(fields[1], fields[2]);
             break;
 
         // Offset
         case "OFF":
         case "OFFSET":
-            offsetText = testArray[1] + " " + testArray[2];
+            offsetText = fields[1] + " " + fields[2];
             mainProgram.mainForm.CW_panel.offsetBox.Requested = 
-                parseMegaherz(testArray[1], testArray[2]);
+                parseMegaherz(fields[1], fields[2]);
             break;
 
         // FreqStep
         case "FS":
         case "FSTEP":
-            freqStepText = testArray[1] + " " + testArray[2];
+            freqStepText = fields[1] + " " + fields[2];
             mainProgram.mainForm.CW_panel.freqStepBox.Requested = 
-                parseMegaherz(testArray[1], testArray[2]);
+                parseMegaherz(fields[1], fields[2]);
             break;
 
         // SweepStart
         case "START":
-            sweepStartText = testArray[5] + " " + testArray[6];
+            sweepStartText = fields[5] + " " + fields[6];
             mainProgram.mainForm.sweepPanel.sweepStartBox.Requested = 
-                parseMegaherz(testArray[1], testArray[2]);
+                parseMegaherz(fields[1], fields[2]);
             break;
 
         // SweepStop
         case "STOP":
-            sweepStopText = testArray[5] + " " + testArray[6];
+            sweepStopText = fields[5] + " " + fields[6];
             mainProgram.mainForm.sweepPanel.sweepStopBox.Requested = 
-                parseMegaherz(testArray[1], testArray[2]);
+                parseMegaherz(fields[1], fields[2]);
             break;
 
         // SweepStep
         case "STEP":
-            sweepStepText = testArray[1] + " " + testArray[2];
+            sweepStepText = fields[1] + " " + fields[2];
             mainProgram.mainForm.sweepPanel.sweepStepBox.Requested = 
-                parseMegaherz(testArray[1], testArray[2]);
+                parseMegaherz(fields[1], fields[2]);
             break;
 
         // SweepRate
         case "RATE":
             // Field 2 is skipped here, so the displayed text is the value followed by field 3.
-            sweepRateText = testArray[1] + " " + testArray[3];
+            sweepRateText = fields[1] + " " + fields[3];
             mainProgram.mainForm.sweepPanel.sweepRateBox.Requested = 
-                parseDecimal(testArray[1]);
+                parseDecimal(fields[1]);
             break;
 
         // SweepRetrace
         case "RTIME":
-            sweepRetraceText = testArray[1] + " " + testArray[3];
+            sweepRetraceText = fields[1] + " " + fields[3];
             mainProgram.mainForm.sweepPanel.sweepRetraceBox.Requested = 
-                parseDecimal(testArray[1]);
+                parseDecimal(fields[1]);
             break;
 
         // Trigger Mode
         case "TMODE":
-            triggerModeText = testArray[1];
+            triggerModeText = fields[1];
             // IndexOf is case-sensitive and returns -1 for a trigger mode that is not in
             // TmodeList. That -1 is passed straight to the box.
-            tempInt = Array.IndexOf (TmodeList, testArray[1]);
+            tempInt = Array.IndexOf (TmodeList, fields[1]);
             mainProgram.mainForm.sweepPanel.triggerModeBox.Requested = tempInt;
             break;
 
@@ -430,10 +430,10 @@ public void parseDallLine(string line){
 
         // Output Power Level
         case "PWR":
-            RfLevelText = testArray[1] + " " + testArray[3];
-            if (testArray.Length > 4 ) RfLevelText += " " + testArray[4];
+            RfLevelText = fields[1] + " " + fields[3];
+            if (fields.Length > 4 ) RfLevelText += " " + fields[4];
             mainProgram.mainForm.powerPanel.RfLevelBox.Requested = 
-                parseDecimal(testArray[1]);
+                parseDecimal(fields[1]);
             break;
 
         // Output Level
@@ -442,42 +442,42 @@ public void parseDallLine(string line){
 
         // Power On
         case "PDN":
-            powerOnText = testArray[1];
+            powerOnText = fields[1];
             mainProgram.mainForm.powerPanel.powerBtn.Requested = 
-                parseInteger(testArray[1]);
+                parseInteger(fields[1]);
             break;
 
         // RF Output Enabled
         case "OEN":
-            RFenabledText = testArray[1];
+            RFenabledText = fields[1];
             mainProgram.mainForm.powerPanel.RfEnable.Requested = 
-                parseInteger(testArray[1]);
+                parseInteger(fields[1]);
             break;
 
         // Mode
         case "MOD":
         case "MODE":
-            synthModeText = testArray[1];
-            tempInt = Array.IndexOf (synthModeList,testArray[1]);
+            synthModeText = fields[1];
+            tempInt = Array.IndexOf (synthModeList,fields[1]);
             mainProgram.mainForm.modePanel.modeBox.Requested = tempInt;
             break;
 
         // Reference Oscillator Source
         case "REFS":
-            refSourceText = testArray[1];
+            refSourceText = fields[1];
             mainProgram.mainForm.refPanel.refSourceBox.Requested = 
-                    int.Parse (testArray[1]);
+                    int.Parse (fields[1]);
             break;
 
         // Reference Oscillator Frequency
         case "REF":
-            refFreqText = testArray[1] + " " + testArray[2];
+            refFreqText = fields[1] + " " + fields[2];
             mainProgram.mainForm.refPanel.refFreqBox.Requested =
-                parseMegaherz(testArray[1], testArray[2]);
+                parseMegaherz(fields[1], fields[2]);
             break;
         // Reference Oscillator Trim values (original version)  
         case "REFTRIM":
-            refTrim = testArray[1];
+            refTrim = fields[1];
             break;
 
         // Reference Oscillator Trim values (revised version)
@@ -486,13 +486,13 @@ public void parseDallLine(string line){
         
         // Main Synthesizer Lock Status
         case "SUB1": //previously "MAIN1"
-             sub1 = (testArray[2] == "locked");
+             sub1 = (fields[2] == "locked");
              mainProgram.regReader.locked = (sub1 && sub2)? mainSynth : false;
              mainProgram.mainForm.lockLine.Lock = mainProgram.regReader.locked;
              break;
 
         case "SUB2":
-             sub2 = (testArray[2] == "locked");
+             sub2 = (fields[2] == "locked");
              mainProgram.regReader.locked = (sub1 && sub2)? mainSynth : false;
              mainProgram.mainForm.lockLine.Lock = mainProgram.regReader.locked;
              break;
@@ -500,7 +500,7 @@ public void parseDallLine(string line){
         // Reference Synthesizer Lock Status
         case "MAIN":
              // The lock word is field 3 here, while it is field 2 for SUB1 and SUB2.
-             mainSynth = (testArray[3] == "locked");
+             mainSynth = (fields[3] == "locked");
              mainProgram.regReader.locked = (sub1 && sub2)? mainSynth : false;
              mainProgram.mainForm.lockLine.Lock = mainProgram.regReader.locked;
              break;
@@ -514,7 +514,7 @@ public void parseDallLine(string line){
             break;
 
         case "SDN":
-            spurModeText = testArray[1];
+            spurModeText = fields[1];
             tempInt = Array.IndexOf (spurModeOptions, spurModeText);
             // A spur mode that is not recognised falls back to index 0, "LN1", so the box never
             // receives -1.
@@ -527,45 +527,45 @@ public void parseDallLine(string line){
             // The long form is depth, unit, frequency, unit. A frequency in "Hz" is divided by
             // 1000 to give kHz, so 500 Hz becomes 0.5. The short form has no units and is taken as
             // it stands.
-            if (testArray.Length >= 5){
-                AmModulationText = testArray[1] + " " + testArray[2];
-                AmFreqText = testArray[3] + " " + testArray[4];
-                tempdec = parseDecimal (testArray[1]);     // modulation depth in percent
+            if (fields.Length >= 5){
+                AmModulationText = fields[1] + " " + fields[2];
+                AmFreqText = fields[3] + " " + fields[4];
+                tempdec = parseDecimal (fields[1]);     // modulation depth in percent
                 mainProgram.mainForm.CW_panel.AmModulationBox.Requested = tempdec;
-                tempdec = parseDecimal (testArray[3]);     // modulation frequency
-                if (testArray[4] == "Hz") tempdec/= 1000;  // units to kHz
+                tempdec = parseDecimal (fields[3]);     // modulation frequency
+                if (fields[4] == "Hz") tempdec/= 1000;  // units to kHz
                 mainProgram.mainForm.CW_panel.AmFreqBox.Requested = tempdec;
             }
             else{
-                AmModulationText = testArray[1];
-                AmFreqText = testArray[2];
-                mainProgram.mainForm.CW_panel.AmModulationBox.Requested = parseDecimal (testArray[1]);
-                mainProgram.mainForm.CW_panel.AmFreqBox.Requested = parseDecimal (testArray[2]);
+                AmModulationText = fields[1];
+                AmFreqText = fields[2];
+                mainProgram.mainForm.CW_panel.AmModulationBox.Requested = parseDecimal (fields[1]);
+                mainProgram.mainForm.CW_panel.AmFreqBox.Requested = parseDecimal (fields[2]);
             }
             break;
 
         case "AMF":
-            AmFreqText= testArray[1]+" "+testArray[2];
-            tempdec = parseDecimal (testArray[1]);
-            if (testArray[2] == "Hz" ) tempdec/=1000;
+            AmFreqText= fields[1]+" "+fields[2];
+            tempdec = parseDecimal (fields[1]);
+            if (fields[2] == "Hz" ) tempdec/=1000;
             mainProgram.mainForm.CW_panel.AmFreqBox.Requested = tempdec;
             break;
 
         case "AMD":
-            AmModulationText = testArray[1] + " " + testArray[2];
-            tempdec = parseDecimal (testArray[1]);
+            AmModulationText = fields[1] + " " + fields[2];
+            tempdec = parseDecimal (fields[1]);
             mainProgram.mainForm.CW_panel.AmModulationBox.Requested = tempdec;
             break;
 
         // Sweep Running
         case "RUN":
-            sweepRunningText = testArray[0];
+            sweepRunningText = fields[0];
             mainProgram.mainForm.sweepPanel.startSweepBtn.Requested = 1;
             break;
 
         // Sweep Halted
         case "HALT":
-            sweepRunningText = testArray[0];
+            sweepRunningText = fields[0];
             mainProgram.mainForm.sweepPanel.startSweepBtn.Requested = 0;
             break;
 
@@ -573,10 +573,10 @@ public void parseDallLine(string line){
         case "LI":
         case "S1LI":
         case "S2LI":
-            tempInt = parseInteger (testArray[1]);
+            tempInt = parseInteger (fields[1]);
             // The frequency is read from fields 7 and 8. An entry is skipped only when the parse
             // returns -1. The index from field 1 is passed on unchecked.
-            tempdec = parseMegaherz(testArray[7], testArray[8]);
+            tempdec = parseMegaherz(fields[7], fields[8]);
             if (tempdec != -1) mainProgram.mainForm.listPanel.updateList(tempInt, tempdec);
             break;
 
@@ -587,8 +587,8 @@ public void parseDallLine(string line){
             // NumberStyles.HexNumber does not accept one. Only the uppercase prefix is removed
             // here.
             for (int i = 0; i<6; i++){ 
-            	testArray[i+1] = testArray[i+1].Replace("0X", "");
-            	register[i] = int.Parse(testArray[i + 1], System.Globalization.NumberStyles.HexNumber); 
+            	fields[i+1] = fields[i+1].Replace("0X", "");
+            	register[i] = int.Parse(fields[i + 1], System.Globalization.NumberStyles.HexNumber); 
             }
             break;
 
@@ -596,10 +596,10 @@ public void parseDallLine(string line){
          case "//":
 			// Only "// Regs:" lines carry register data. Here the six hex words start at field 2,
 			// and only a lowercase "0x" prefix is removed.
-			if (testArray[1] != "Regs:") break; //could construct other useful lists here
+			if (fields[1] != "Regs:") break; //could construct other useful lists here
         	for (int i = 0; i<6; i++){
-        	    testArray[i + 2] = testArray[i + 2].Replace("0x", "");
-            	register[i] = int.Parse(testArray[i + 2], NumberStyles.HexNumber);
+        	    fields[i + 2] = fields[i + 2].Replace("0x", "");
+            	register[i] = int.Parse(fields[i + 2], NumberStyles.HexNumber);
             }
             break;
             

@@ -3,12 +3,12 @@
 /// </summary>
 public class ListData
 {
-    private static int instantionCount = 0;
+    private static int instantiationCount = 0;
     public const int RowCount = 32;
     public DataRow[] Rows;
     public ListData()
     {
-        instantionCount++;
+        instantiationCount++;
         System.Diagnostics.Debug.Assert(true);
         Rows = new DataRow[RowCount];
     }

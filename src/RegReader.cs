@@ -163,8 +163,8 @@ private decimal parseMegaherz(string input, string units){
     // invariant culture reads it whatever the current culture is.
     if (!decimal.TryParse(input, NumberStyles.Number, CultureInfo.InvariantCulture, out output)){
         // A failed parse is retried in the current culture with '.' swapped for ','.
-        string input1 = input.Replace ('.', ',');               
-    	if (!decimal.TryParse(input1, out output)){   
+        string commaInput = input.Replace ('.', ',');               
+    	if (!decimal.TryParse(commaInput, out output)){   
              mainProgram.reportError ("ParseMegaherz : Invalid Data");
              return (-1);
         }
@@ -201,8 +201,8 @@ private decimal parseDecimal(string input){
     
     if (decimal.TryParse(input, NumberStyles.Number, CultureInfo.InvariantCulture, out output))return (output);
     
-    string input1 = input.Replace ('.', ',');
-    if (decimal.TryParse(input1, out output))return (output);
+    string commaInput = input.Replace ('.', ',');
+    if (decimal.TryParse(commaInput, out output))return (output);
     
     mainProgram.reportError ("ParseDecimal : Invalid Data: "+input);
     return (-1);
@@ -266,7 +266,7 @@ public void DallQuery(){
     string inputLine;
     // The caller's suppressTimer setting is saved here and set back at the end, read or not, so
     // the polling timer stays off only while the port is busy with DALL.
-    bool tempBool = mainProgram.suppressTimer;
+    bool saveValue = mainProgram.suppressTimer;
     int errCount = 0;
 
     mainProgram.suppressTimer = true;
@@ -299,7 +299,7 @@ public void DallQuery(){
         // requests.
         mainProgram.mainForm.displayActuals ();
     }
-    mainProgram.suppressTimer = tempBool;
+    mainProgram.suppressTimer = saveValue;
 }    
     
 // *************************************************************
@@ -664,7 +664,7 @@ public void ListQuery(){
     string inputLine;
     string[] lineArray;
     int lineNum = 0;
-    int count2 = 0;
+    int entryCount = 0;
 
     mainProgram.sp.WritePort ("List");
     tempString = mainProgram.sp.commInput();
@@ -679,7 +679,7 @@ public void ListQuery(){
         if (inputLine == "") break;
         lineArray = inputLine.Split(null as char[], StringSplitOptions.RemoveEmptyEntries);
         if (lineArray.Length < 9)break;
-        count2++;
+        entryCount++;
         // The list index is 1-based on the device: entry 1 goes into slot 0. An index outside
         // 1..32 throws, because the arrays have 32 entries.
         lineNum = int.Parse(lineArray[1]) - 1;
@@ -691,7 +691,7 @@ public void ListQuery(){
     }
     // A count other than 32 is reported, but the entries already read are kept, and ListChange is
     // still raised.
-    if (count2 != 32) mainProgram.reportError ("List Value count not 32");
+    if (entryCount != 32) mainProgram.reportError ("List Value count not 32");
     
     if (ListChange != null) ListChange(this, System.EventArgs.Empty);
 }}
@@ -725,14 +725,14 @@ class SerialNoDialog : Form{
        RadioButton button = (RadioButton)groupPanel.Controls[0];
        button.Checked = true;
 
-	  FlowLayoutPanel leftoverPanel = new FlowLayoutPanel();
-	  Controls.Add(leftoverPanel);
+	  FlowLayoutPanel buttonPanel = new FlowLayoutPanel();
+	  Controls.Add(buttonPanel);
 	  // The button panel is placed 4 pixels below the radio group, so the group must be fully
 	  // filled before this line reads groupPanel.Bottom.
-	  leftoverPanel.Location = new System.Drawing.Point(8, groupPanel.Bottom + 4);
+	  buttonPanel.Location = new System.Drawing.Point(8, groupPanel.Bottom + 4);
 	  
 	  Button OK_Button = new Button();
-	  leftoverPanel.Controls.Add(OK_Button);
+	  buttonPanel.Controls.Add(OK_Button);
 	  OK_Button.Text = "OK";
 	  OK_Button.DialogResult = DialogResult.OK;
 	  OK_Button.AutoSize = true;
@@ -740,7 +740,7 @@ class SerialNoDialog : Form{
 	  int OB_width = OK_Button.Width;
 	  
 	  Button cancel_Button = new Button();
-	  leftoverPanel.Controls.Add(cancel_Button);
+	  buttonPanel.Controls.Add(cancel_Button);
 	  cancel_Button.Text = "Cancel";
 	  cancel_Button.DialogResult = DialogResult.Cancel;
 	  cancel_Button.AutoSize = true;

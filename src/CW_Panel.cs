@@ -327,7 +327,7 @@ class CW_Panel: TableLayoutPanel
 	  * s holds the name of the control being set, so that the
 	  * warning below can report which value was rejected.
 	  */
-	 nameBox.Text		= (string)nameBox.Requested;
+	 nameBox.Text		= nameBox.Requested;
 	 s = freqBox.Name;	freqBox.Value		= freqBox.Requested;
 	 s = freqStepBox.Name;	freqStepBox.Value	= freqStepBox.Requested;
 	 s = offsetBox.Name;	offsetBox.Value		= offsetBox.Requested;

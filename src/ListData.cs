@@ -9,7 +9,6 @@ public class ListData
     public ListData()
     {
         instantiationCount++;
-        System.Diagnostics.Debug.Assert(true);
         Rows = new DataRow[RowCount];
     }
 }

@@ -588,7 +588,7 @@ public void parseDallLine(string line){
             // here.
             for (int i = 0; i<6; i++){ 
             	fields[i+1] = fields[i+1].Replace("0X", "");
-            	register[i] = int.Parse(fields[i + 1], System.Globalization.NumberStyles.HexNumber); 
+            	register[i] = int.Parse(fields[i + 1], NumberStyles.HexNumber); 
             }
             break;
 
@@ -737,7 +737,6 @@ class SerialNoDialog : Form{
 	  OK_Button.DialogResult = DialogResult.OK;
 	  OK_Button.AutoSize = true;
 	  AcceptButton = OK_Button;
-	  int OB_width = OK_Button.Width;
 	  
 	  Button cancel_Button = new Button();
 	  buttonPanel.Controls.Add(cancel_Button);

@@ -122,7 +122,7 @@ public class AllState
 
 	// An out-of-range AM frequency falls back to the default.
 	try { cwPanel.AmFreqBox.Value = AmFreq; }
-	catch { cwPanel.AmFreqBox.Value = 1.000M; }
+	catch { cwPanel.AmFreqBox.Value = RegReader.AmFreqDefault; }
 
 	powerPanel.RfLevelBox.Value = powerLevel;
 	powerPanel.RfEnable.Value = RF_Enable;

@@ -122,7 +122,7 @@ class CW_Panel: TableLayoutPanel
       // Starting arrow step only; every FSTEP change replaces it.
       freqBox.Increment = .0001M;
       freqBox.Minimum = .0001M;
-      freqBox.Maximum = 34000M;
+      freqBox.Maximum = RegReader.FreqMax;
       freqBox.Value = RegReader.freqDefault;
       freqBox.ValueChanged += NumberBox_ValueChanged;
       freqActual = new MyLabel("MHz", this);
@@ -151,9 +151,9 @@ class CW_Panel: TableLayoutPanel
       Controls.Add(offsetBox);
       offsetBox.Name = "OFFSET";
       offsetBox.Increment = .0001M;
-      offsetBox.Minimum = -4000.0000M;
-      offsetBox.Maximum = 4000.0000M;
-      offsetBox.Value = .0000M;
+      offsetBox.Minimum = RegReader.OffsetMin;
+      offsetBox.Maximum = RegReader.OffsetMax;
+      offsetBox.Value = RegReader.OffsetDefault;
       offsetBox.ValueChanged += NumberBox_ValueChanged;
       offsetActual = new MyLabel("MHz", this);
 
@@ -183,10 +183,10 @@ class CW_Panel: TableLayoutPanel
       Controls.Add(AmModulationBox);
       AmModulationBox.Name = "AMD";
       AmModulationBox.DecimalPlaces = 1;
-      AmModulationBox.Increment = 0.5M;
-      AmModulationBox.Minimum = 0.0M;
-      AmModulationBox.Maximum = 31.5M;
-      AmModulationBox.Value = 0.0M;
+      AmModulationBox.Increment = RegReader.AmModulationStep;
+      AmModulationBox.Minimum = RegReader.AmModulationMin;
+      AmModulationBox.Maximum = RegReader.AmModulationMax;
+      AmModulationBox.Value = RegReader.AmModulationDefault;
       AmModulationBox.ValueChanged += NumberBox_ValueChanged;
       AmModulationActual = new MyLabel("dB     ", this);
 
@@ -199,10 +199,10 @@ class CW_Panel: TableLayoutPanel
       Controls.Add(AmFreqBox);
       AmFreqBox.Name = "AMF";
       AmFreqBox.DecimalPlaces = 3;
-      AmFreqBox.Increment = .100M;
-      AmFreqBox.Minimum = .001M;
-      AmFreqBox.Maximum = 10.000M;
-      AmFreqBox.Value = 1.000M;
+      AmFreqBox.Increment = RegReader.AmFreqStep;
+      AmFreqBox.Minimum = RegReader.AmFreqMin;
+      AmFreqBox.Maximum = RegReader.AmFreqMax;
+      AmFreqBox.Value = RegReader.AmFreqDefault;
       AmFreqBox.ValueChanged += NumberBox_ValueChanged;
       AmFreqActual = new MyLabel("kHz", this);
 

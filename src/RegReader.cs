@@ -107,9 +107,9 @@ public class RegReader {
     public string spurModeText = null;
     public int rfPowerLevel;
     public string rfPowerLevelText = null;
-    public decimal[] listFreq = new decimal[32];
-    public decimal[] listFreqActual = new decimal[32];
-    public decimal[] listRfLevel = new decimal[32];
+    public decimal[] listFreq = new decimal[ListData.RowCount];
+    public decimal[] listFreqActual = new decimal[ListData.RowCount];
+    public decimal[] listRfLevel = new decimal[ListData.RowCount];
     public string powerOnText = null;
     public int powerOn;
     public string MuxText = null;
@@ -691,7 +691,7 @@ public void ListQuery(){
     }
     // A count other than 32 is reported, but the entries already read are kept, and ListChange is
     // still raised.
-    if (entryCount != 32) mainProgram.reportError ("List Value count not 32");
+    if (entryCount != ListData.RowCount) mainProgram.reportError ("List Value count not 32");
     
     if (ListChange != null) ListChange(this, System.EventArgs.Empty);
 }}

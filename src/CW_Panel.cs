@@ -110,7 +110,7 @@ class CW_Panel: TableLayoutPanel
       // ***** ROW #3 *****
       rowCount++;
 
-      // ***** NumberBox#?freqBox *****
+      // ***** freqBox *****
       label = new MyLabel("Frequency", this);
       label.TextAlign = ContentAlignment.MiddleRight;
       label.Anchor = AnchorStyles.Right;
@@ -127,7 +127,7 @@ class CW_Panel: TableLayoutPanel
       freqBox.ValueChanged += NumberBox_ValueChanged;
       freqActual = new MyLabel("MHz", this);
 
-      // ***** NumberBox#?freqStepBox *****
+      // ***** freqStepBox *****
       rowCount++;
       label = new MyLabel("Step Frequency", this);
       label.TextAlign = ContentAlignment.MiddleRight;
@@ -142,7 +142,7 @@ class CW_Panel: TableLayoutPanel
       freqStepBox.ValueChanged += NumberBox_ValueChanged;
       freqStepActual = new MyLabel("MHz", this);
 
-      // ***** NumberBox#?offsetBox *****
+      // ***** offsetBox *****
       rowCount++;
       label = new MyLabel("Offset Freq", this);
       label.TextAlign = ContentAlignment.MiddleRight;
@@ -157,7 +157,7 @@ class CW_Panel: TableLayoutPanel
       offsetBox.ValueChanged += NumberBox_ValueChanged;
       offsetActual = new MyLabel("MHz", this);
 
-      // ***** MyComboBox#?spurModeBox *****
+      // ***** spurModeBox *****
       rowCount++;
       label = new MyLabel("Spur Mode", this);
       label.TextAlign = ContentAlignment.MiddleRight;
@@ -174,7 +174,7 @@ class CW_Panel: TableLayoutPanel
       spurModeActual = new MyLabel("", this);
 
 
-      // ***** NumberBox#?AmModulationBox *****
+      // ***** AmModulationBox *****
       rowCount++;
       label = new MyLabel("AM Modulation", this);
       label.TextAlign = ContentAlignment.MiddleRight;
@@ -190,7 +190,7 @@ class CW_Panel: TableLayoutPanel
       AmModulationBox.ValueChanged += NumberBox_ValueChanged;
       AmModulationActual = new MyLabel("dB     ", this);
 
-      // ***** NumberBox#?AmFreqBox *****
+      // ***** AmFreqBox *****
       rowCount++;
       label = new MyLabel("AM Frequency", this);
       label.TextAlign = ContentAlignment.MiddleRight;

@@ -250,7 +250,7 @@ private int getBits(int input, int start, int end){
     return output;
 }
 
-//??????????????? Data Source Connection Stuff ?????????????????????
+//------------------------ Data Source Connection Stuff ---------------------------------
 
     // Send a command to read all registers and then parse the output
 	// This is how data is initially collected from the connected 
